@@ -65,6 +65,7 @@ public class CameraOutTips : MonoBehaviour
     public void Init(Transform tipsRoot)
     {
         root = tipsRoot;
+        m_camera = Camera.main.gameObject;
         iconTipsPrefab = Resources.Load<GameObject>("UI/iconTipsPrefab");
         iconTips = Instantiate<GameObject>(iconTipsPrefab);
         iconTips.transform.SetParent(root);

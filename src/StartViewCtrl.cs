@@ -21,6 +21,7 @@ public class StartViewCtrl : MonoBehaviour
     {
         // An empty input falls back to "Player"; whitespace is kept as typed.
         DataManager.GetInstance().user.nickName = nameInput.text==""?"Player": nameInput.text;
+        DataManager.GetInstance().SaveData();
         // Subscribed before LoadScene so the game controller is created in the new scene.
         SceneManager.sceneLoaded += LoadCallBack;
         Main.GetInstance().ChangeScene("Scenes/Game_2");
