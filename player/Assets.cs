@@ -22,7 +22,12 @@ public static class Assets
         Engine.RegisterScene("Scenes/Start", BuildStart);
         Engine.RegisterScene("Scenes/Game_2", BuildGame);
         Prefab(ResCfg.RES_MAIN_ROLE, () => Knight<PlayerRoleCtrl>("MainRole"));
-        Prefab(ResCfg.RES_MAIN_AI, () => Knight<AIRoleCtrl>("AIMain"));
+        Prefab(ResCfg.RES_MAIN_AI, () =>
+        {
+            GameObject ai = Knight<AIRoleCtrl>("AIMain");
+            ai.AddComponent<AIKnightTree>();
+            return ai;
+        });
         Prefab(ResCfg.RES_SOLDIER, () => Soldier<BaseSoldierCtrl>("Soldier"));
         Prefab(ResCfg.RES_ARCHER, () => Soldier<ArcherSoldierCtrl>("Archer"));
         Prefab(ResCfg.RES_BULLET_ARCHER, () =>

@@ -44,8 +44,8 @@ public static class Play
     }
 
     /// <summary>
-    /// A match in which nothing comes near the player at the origin: the AI knights stand on a
-    /// ring 7 away, the free soldiers in a far corner, and no new ones come.
+    /// A match in which nothing comes near the player at the origin: the AI knights stand still
+    /// on a ring 7 away, the free soldiers in a far corner, and no new ones come.
     /// </summary>
     public static BaseGameCtrl QuietMatch()
     {
@@ -54,6 +54,7 @@ public static class Play
         {
             float angle = 2 * Mathf.PI * i / game.aiCtrlList.Count;
             game.aiCtrlList[i].transform.position = new Vector3(7 * System.MathF.Cos(angle), 0, 7 * Mathf.Sin(angle));
+            game.aiCtrlList[i].GetComponent<AIKnightTree>().enabled = false;
         }
         game.unusedSoldierCtrls.ForEach(s => s.transform.position = new Vector3(-9.5f, 0, 9.5f));
         TimerManager.GetInstance().RemoveTimer(game.creatSoldierTimer);
