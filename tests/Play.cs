@@ -87,4 +87,23 @@ public static class Play
     {
         return Engine.Objects.Select(go => go.GetComponent<DamageTextCtrl>()).Where(d => d != null).Select(d => d.damageTxt.text);
     }
+
+    /// <summary>
+    /// What is written to standard output, the game's log among it, while action runs.
+    /// </summary>
+    public static string Log(System.Action action)
+    {
+        System.IO.TextWriter output = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            System.Console.SetOut(output);
+        }
+        return log.ToString();
+    }
 }

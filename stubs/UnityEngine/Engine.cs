@@ -55,8 +55,8 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) => keysDown.Add(key);
 
         /// <summary>
-        /// Calls method with text on the components of the named object, on the next frame's
-        /// message step; as UnitySendMessage does from the Android side.
+        /// Calls method with text on the components of the named object, at the message step of
+        /// the next frame; as UnitySendMessage does from the Android side.
         /// </summary>
         public static void SendMessage(string objectName, string method, string text) => messages.Add((objectName, method, text));
 
@@ -97,6 +97,8 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.unscaledDeltaTime = deltaTime;
             Time.time += deltaTime;
+            List<(string go, string method, string text)> posted = messages.ToList();
+            messages.Clear();
 
             List<MonoBehaviour> live = objects.Where(go => go.activeInHierarchy)
                 .SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
@@ -117,7 +119,7 @@ namespace UnityEngine
             live.ForEach(b => { if (b.started && IsLive(b)) Send(b, "LateUpdate"); });
             CheckTriggers();
             CheckVisibility();
-            DeliverMessages();
+            DeliverMessages(posted);
             DestroyDue();
             LoadPendingScene();
             keysDown.Clear();
@@ -280,11 +282,9 @@ namespace UnityEngine
             }
         }
 
-        private static void DeliverMessages()
+        private static void DeliverMessages(List<(string go, string method, string text)> posted)
         {
-            List<(string go, string method, string text)> due = messages.ToList();
-            messages.Clear();
-            foreach ((string name, string method, string text) in due)
+            foreach ((string name, string method, string text) in posted)
             {
                 GameObject go = GameObject.Find(name);
                 if (go == null)
