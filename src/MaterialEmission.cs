@@ -54,7 +54,7 @@ public class MaterialEmission : MonoBehaviour
         halfTime = duration / 2;
         for (int i = 0; i < materials.Length; i++)
         {
-            materials[i].material.SetColor("_EMISSION", start);
+            materials[i].material.SetColor("_EmissionColor", start);
         }
         isInSlash = true;
     }

@@ -50,6 +50,20 @@ public class FightTests
         Play.Frames(1);
         Assert.Equal("1.85k", ai.powerTextCtrl.powerTxt.text);
 
+        ai.TakeDamage(100, game.playerCtrl);
+        Transform number = Engine.Objects.Single(go => go.GetComponent<DamageTextCtrl>() != null).transform;
+        float y = number.position.y;
+        Assert.True(ai.hpCtrl.hpGO.activeSelf);
+        Assert.Equal(0.92f, ai.hpCtrl.curHpImage.fillAmount, 3);
+        Play.Wait(0.5f);
+        Assert.Equal(y + 60, number.position.y, 0);
+        Play.Wait(0.6f);
+        Assert.True(number == null);
+        Play.Wait(3.9f);
+        Assert.True(ai.hpCtrl.hpGO.activeSelf);
+        Play.Wait(0.2f);
+        Assert.False(ai.hpCtrl.hpGO.activeSelf);
+
         soldier.TakeDamage(500, game.playerCtrl);
         Play.Frames(1);
         Assert.True(soldier == null);
@@ -124,5 +138,8 @@ public class FightTests
         Play.Wait(0.5f);
         Assert.Equal(origin, skin.GetColor("_EmissionColor"));
         Assert.False(game.playerCtrl.materialEmission.isInSlash);
+
+        game.playerCtrl.TakeDamage(1, null);
+        Assert.Equal(Color.red * 0, skin.GetColor("_EmissionColor"));
     }
 }
