@@ -100,8 +100,7 @@ namespace UnityEngine
             List<(string go, string method, string text)> posted = messages.ToList();
             messages.Clear();
 
-            List<MonoBehaviour> live = objects.Where(go => go.activeInHierarchy)
-                .SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
+            List<MonoBehaviour> live = Live<MonoBehaviour>();
             foreach (MonoBehaviour b in live.Where(b => !b.started))
             {
                 if (IsLive(b))
