@@ -153,7 +153,8 @@ public static class Assets
     {
         new GameObject("Main").AddComponent<Main>();
         GameObject canvas = Canvas("StartCanvas");
-        canvas.AddComponent<StartViewCtrl>().nameInput = UI("NameInput", canvas).AddComponent<InputField>();
+        canvas.AddComponent<StartViewCtrl>().nameInput = Art(UI("NameInput", canvas)).AddComponent<InputField>();
+        Art(UI("StartBtn", canvas)).transform.localPosition = new Vector3(0, -200, 0);
     }
 
     private static GameObject Canvas(string name)

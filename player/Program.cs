@@ -115,8 +115,8 @@ public static class Program
     }
 
     /// <summary>
-    /// What the screen shows, a line an element: the objects with placeholder art, the texts,
-    /// the images filled less than full, and whether the end panel is up. A UI element's position
+    /// What the screen shows, a line an element: the objects with placeholder art, the texts and
+    /// input fields, the images filled less than full, and whether the end panel is up. A UI element's position
     /// is its own; a world object's is where the camera sees it.
     /// </summary>
     public static List<string> Show()
@@ -130,6 +130,7 @@ public static class Program
             string at = $"at ({p.x:F0}, {p.y:F0}){(onScreen ? "" : " off screen")}";
             Text text = go.GetComponent<Text>();
             Image image = go.GetComponent<Image>();
+            InputField field = go.GetComponent<InputField>();
             if (go.GetComponent<BlankArt>() != null)
             {
                 lines.Add(go.name + " " + at);
@@ -137,6 +138,10 @@ public static class Program
             if (text != null && text.enabled)
             {
                 lines.Add($"text \"{text.text}\" {at}");
+            }
+            if (field != null && field.enabled)
+            {
+                lines.Add($"field \"{field.text}\" {at}");
             }
             if (image != null && image.enabled && image.fillAmount < 1)
             {
