@@ -23,10 +23,8 @@ namespace BehaviorDesigner.Runtime.Tasks
 {
     public enum TaskStatus
     {
-        Inactive,
         Failure,
-        Success,
-        Running
+        Success
     }
 
     public abstract class Task

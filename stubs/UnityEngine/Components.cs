@@ -44,14 +44,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>
-        /// The state last played.
-        /// </summary>
-        public string currentState { get; private set; }
-
         public void Play(string stateName)
         {
-            currentState = stateName;
         }
     }
 

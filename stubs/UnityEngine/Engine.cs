@@ -342,7 +342,7 @@ namespace UnityEngine
                 DestroyNow(go);
             }
             scenes[name]();
-            SceneManager.Loaded(new Scene(name));
+            SceneManager.Loaded(new Scene());
         }
     }
 
@@ -380,15 +380,11 @@ namespace UnityEngine
         public static void LogError(object message) => System.Console.WriteLine("Error: " + message);
     }
 
-    public class YieldInstruction
+    public sealed class Coroutine
     {
     }
 
-    public sealed class Coroutine : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -398,7 +394,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; protected set; }
     }

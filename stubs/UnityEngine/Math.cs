@@ -108,11 +108,6 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Vector3 v && this == v;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
 
-        public override string ToString()
-        {
-            return $"({x:F2}, {y:F2}, {z:F2})";
-        }
-
         internal N.Vector3 ToNumerics() => new N.Vector3(x, y, z);
         internal static Vector3 From(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
     }
@@ -135,11 +130,6 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector4 v)
         {
             return new Vector3(v.x, v.y, v.z);
-        }
-
-        public static implicit operator Vector4(Vector3 v)
-        {
-            return new Vector4(v.x, v.y, v.z, 0);
         }
     }
 

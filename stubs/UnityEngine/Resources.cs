@@ -84,12 +84,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-            Save();
-        }
-
         private static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
     }
 }

@@ -6,18 +6,11 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
     {
-        public Scene(string name)
-        {
-            this.name = name;
-        }
-
-        public string name { get; }
     }
 
     public static class SceneManager

@@ -125,6 +125,5 @@ namespace UnityEngine
     public struct Rect
     {
         public float width;
-        public float height;
     }
 }
