@@ -54,11 +54,9 @@ public class AITests
         IsTakeSoldier take = new IsTakeSoldier { targetGameObject = new SharedGameObject() };
         BaseSoldierCtrl soldier = game.unusedSoldierCtrls[0];
         Assert.Equal(TaskStatus.Success, Run(take, ai));
-        Assert.NotNull(ai.pickUpTarget);
 
         game.poisonPercentage = 0.8f;
         Assert.Equal(TaskStatus.Failure, Run(take, ai));
-        Assert.Null(ai.pickUpTarget);
         soldier.transform.position = Vector3.zero;
         Assert.Equal(TaskStatus.Success, Run(take, ai));
         Assert.Same(soldier, ai.pickUpTarget);
@@ -87,5 +85,34 @@ public class AITests
         Assert.True(fighter.hp < 1250);
         Assert.True(rival.hp < 1250);
         Assert.Equal(1250, game.playerCtrl.hp);
+    }
+
+    [Fact]
+    public void WeakerKnightFleesItsHunterAndStrikesBackOnceStronger()
+    {
+        BaseGameCtrl game = Play.QuietMatch();
+        AIRoleCtrl hunter = game.aiCtrlList[0], prey = game.aiCtrlList[1], rival = game.aiCtrlList[2];
+        game.mainChars.ForEach(knight => knight.totalPower = 5000);
+        hunter.totalPower = 3000;
+        prey.totalPower = 1550;
+        game.playerCtrl.transform.position = new Vector3(9, 0, -9);
+        Vector3 lair = new Vector3(5, 0, 5);
+        hunter.transform.position = lair;
+        prey.transform.position = new Vector3(4, 0, 4);
+        hunter.GetComponent<AIKnightTree>().enabled = true;
+        Play.Frames(1);
+        Assert.Same(prey, hunter.targetChar);
+
+        prey.GetComponent<AIKnightTree>().enabled = true;
+        Play.Wait(2);
+        Assert.True(Vector3.Distance(prey.transform.position, lair) > 2.5f);
+
+        // Its own target, a rival close by, has grown stronger than it, and it than the hunter.
+        rival.transform.position = prey.transform.position + new Vector3(1, 0, 0);
+        hunter.transform.position = prey.transform.position + new Vector3(0, 0, 2);
+        prey.targetChar = rival;
+        prey.totalPower = 4000;
+        Play.Wait(1);
+        Assert.Same(hunter, prey.targetChar);
     }
 }

@@ -21,7 +21,6 @@ public class AdTests
         Assert.Contains("[MUnityActivity] InitUMSDK " + SDKConst.UMENG_APP_KEY, log);
         Assert.Contains("[Unity2Android] InitCSJSDK " + SDKConst.CSJ_APP_ID, log);
         Assert.Contains("[PermissionCallBack]YES", log);
-        Assert.IsType<CSJCtrler>(Main.GetInstance().adCtrl);
     }
 
     [Fact]

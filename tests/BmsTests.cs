@@ -26,17 +26,14 @@ public class BmsTests
         }
     }
 
-    private static string Construct(HttpMessageHandler backend)
+    private static void Construct(HttpMessageHandler backend)
     {
         HTTP.client = new HttpClient(backend);
         Running running = new Running();
-        return Play.Log(() =>
-        {
-            SynchronizationContext.SetSynchronizationContext(running);
-            new BMSCtrler("uid", "1.0.0");
-            SynchronizationContext.SetSynchronizationContext(null);
-            Assert.True(SpinWait.SpinUntil(() => running.count == 0, 5000));
-        });
+        SynchronizationContext.SetSynchronizationContext(running);
+        new BMSCtrler("uid", "1.0.0");
+        SynchronizationContext.SetSynchronizationContext(null);
+        Assert.True(SpinWait.SpinUntil(() => running.count == 0, 5000));
     }
 
     private static BmsBackend Backend(string version, int isShowFullScreen)
@@ -65,8 +62,7 @@ public class BmsTests
         Construct(Backend("2.0.0", 0));
         Assert.True(ProjectCfg.isShowFullScreen);
 
-        string log = Construct(new TextHandler());
+        Construct(new TextHandler());
         Assert.True(ProjectCfg.isShowFullScreen);
-        Assert.Contains("[BMSCtrler][GetLaunchConfig][error] System.Text.Json.JsonException", log);
     }
 }

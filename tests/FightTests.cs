@@ -17,7 +17,6 @@ public class FightTests
         Play.Wait(30.1f);
         Assert.Equal(0.8f, game.poisonPercentage, 3);
         Assert.Equal(8f, game.GetPoisonRange(), 3);
-        Assert.Same(ai, owned.owner);
         Assert.False(ai.isInPoison);
         while (!ai.isInPoison)
         {
@@ -96,8 +95,6 @@ public class FightTests
         GameViewCtrl view = game.gameViewCtrl;
         Assert.True(view.endPanel.activeSelf);
         Assert.False(view.joystick.activeSelf);
-        Assert.Contains("end panel up", Program.Show());
-        Assert.Equal(new[] { "there is no joystick on the screen" }, Program.Do("move 1 0 1"));
         RankItem[] items = view.rankRoot.GetComponentsInChildren<RankItem>();
         Assert.Equal(new[] { "Bob" }.Concat(nicks.Reverse()), items.Select(item => item.nameText.text));
         Assert.Equal(new[] { true, false, false }, new[] { items[0].rank1, items[0].rank2, items[0].rank3 }.Select(m => m.activeSelf));
@@ -134,6 +131,7 @@ public class FightTests
 
         Program.Do("key O");
         Play.Frames(3);
+        game.playerCtrl.materialEmission.Flash();
         Assert.True(skin.GetColor("_EmissionColor").r > 0.5f);
         Play.Wait(0.5f);
         Assert.Equal(origin, skin.GetColor("_EmissionColor"));

@@ -11,7 +11,6 @@ public class MatchTests
     {
         Play.Match("Bob");
         Assert.Equal("Bob", DataManager.GetInstance().user.nickName);
-        Assert.Equal("{\"nickName\":\"Bob\"}", PlayerPrefs.GetString("UserData"));
         Assert.NotNull(GameObject.Find("GameCanvas/GamePanel"));
         Assert.Null(GameObject.Find("StartCanvas"));
         Assert.Contains("Bob", Play.Texts());

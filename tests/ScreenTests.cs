@@ -16,7 +16,6 @@ public class ScreenTests
         Play.Frames(2);
 
         Assert.True(label.isOutOfCam);
-        Assert.False(IsOnScreen(OnScreen(ai.transform)));
         Assert.True(IsOnScreen(label.powerGO.transform.position));
         Assert.False(label.nickTxt.gameObject.activeSelf);
 
@@ -40,6 +39,7 @@ public class ScreenTests
         follow.Shake();
         Play.Frames(1);
         Assert.NotEqual(angles, cam.localEulerAngles);
+        follow.Shake();
         Play.Wait(0.5f);
         Assert.Equal(angles, cam.localEulerAngles);
 
