@@ -126,8 +126,7 @@ public static class Program
         foreach (GameObject go in Engine.Objects.Where(go => go.activeInHierarchy))
         {
             Vector3 p = go.transform is RectTransform || cam == null ? go.transform.position : cam.WorldToScreenPoint(go.transform.position);
-            bool onScreen = p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
-            string at = $"at ({p.x:F0}, {p.y:F0}){(onScreen ? "" : " off screen")}";
+            string at = $"at ({p.x:F0}, {p.y:F0}){(Engine.IsOnScreen(p) ? "" : " off screen")}";
             Text text = go.GetComponent<Text>();
             Image image = go.GetComponent<Image>();
             InputField field = go.GetComponent<InputField>();

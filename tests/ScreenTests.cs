@@ -5,8 +5,6 @@ public class ScreenTests
 {
     private static Vector3 OnScreen(Transform t) => Camera.main.WorldToScreenPoint(t.position);
 
-    private static bool IsOnScreen(Vector3 p) => p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
-
     [Fact]
     public void OffScreenKnightsLabelIsPinnedToTheEdgeUntilItComesBack()
     {
@@ -16,7 +14,7 @@ public class ScreenTests
         Play.Frames(2);
 
         Assert.True(label.isOutOfCam);
-        Assert.True(IsOnScreen(label.powerGO.transform.position));
+        Assert.True(Engine.IsOnScreen(label.powerGO.transform.position));
         Assert.False(label.nickTxt.gameObject.activeSelf);
 
         ai.transform.position = new Vector3(1, 0, 0);
@@ -62,7 +60,7 @@ public class ScreenTests
         tips.transform.position = new Vector3(-8, 0, 0);
         Play.Frames(1);
         Assert.True(tips.iconTips.activeSelf);
-        Assert.True(IsOnScreen(tips.iconTips.transform.position));
+        Assert.True(Engine.IsOnScreen(tips.iconTips.transform.position));
         Assert.True(tips.iconTips.transform.position.x < Screen.width / 2);
 
         tips.transform.position = Vector3.zero;

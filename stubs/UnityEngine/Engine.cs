@@ -60,6 +60,14 @@ namespace UnityEngine
         /// </summary>
         public static void SendMessage(string objectName, string method, string text) => messages.Add((objectName, method, text));
 
+        /// <summary>
+        /// Whether a point on the screen, in pixels, lies on it.
+        /// </summary>
+        public static bool IsOnScreen(Vector3 p)
+        {
+            return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+        }
+
         internal static void LoadScene(string name)
         {
             if (!scenes.ContainsKey(name))
@@ -270,8 +278,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Vector3 p = camera.WorldToScreenPoint(go.transform.position);
-                bool onScreen = p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+                bool onScreen = IsOnScreen(camera.WorldToScreenPoint(go.transform.position));
                 visible.TryGetValue(go, out bool was);
                 if (onScreen != was)
                 {
