@@ -57,7 +57,6 @@ namespace UnityEngine
     public class Material : Object
     {
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        private readonly HashSet<string> keywords = new HashSet<string>();
 
         public Material(string name)
         {
@@ -68,7 +67,6 @@ namespace UnityEngine
         {
             name = source.name;
             colors = new Dictionary<string, Color>(source.colors);
-            keywords = new HashSet<string>(source.keywords);
         }
 
         public Color GetColor(string property)
@@ -83,7 +81,6 @@ namespace UnityEngine
 
         public void EnableKeyword(string keyword)
         {
-            keywords.Add(keyword);
         }
     }
 
