@@ -115,7 +115,7 @@ public class CameraOutTips : MonoBehaviour
         // Screen points sit in the x/z plane, with z as screen y. The slope of the centre-to-point
         // line picks either the right edge (x = width) or the top edge (z = height).
         if (Mathf.Abs(((_v2.x - Screen.width / 2) / (_v2.y - Screen.height / 2))) >
-            Mathf.Abs(Screen.width / 2 / (Screen.height / 2)))
+            Mathf.Abs((float)(Screen.width / 2) / (Screen.height / 2)))
         {
             // Lines are treated as infinite, so the point may lie on an edge's extension.
             GetIntersection(new Vector3(Screen.width / 2, 0, Screen.height / 2), new Vector3(_v2.x, 0, _v2.y),

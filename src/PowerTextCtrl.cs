@@ -216,7 +216,7 @@ public class PowerTextCtrl : MonoBehaviour
     {
         // The division is by zero when the point is level with the centre, and float division then
         // gives infinity, which selects the side branch.
-        if (Mathf.Abs((_v2.x - Screen.width / 2) / (_v2.y - Screen.height / 2)) > Mathf.Abs((Screen.width / 2) / (Screen.height / 2)))
+        if (Mathf.Abs((_v2.x - Screen.width / 2) / (_v2.y - Screen.height / 2)) > Mathf.Abs((float)(Screen.width / 2) / (Screen.height / 2)))
         {
             // Screen y is carried in the z slot because GetIntersection works on the x/z plane.
             GetIntersection(new Vector3(Screen.width / 2, 0, Screen.height / 2), new Vector3(_v2.x, 0, _v2.y), new Vector3(Screen.width, 0, 0), new Vector3(Screen.width, 0, Screen.height), out Vector3 vPos);
@@ -360,10 +360,10 @@ public class PowerTextCtrl : MonoBehaviour
                 _button.GetComponent<RectTransform>().localPosition = new Vector3((_point.x / 2 - typeX) * (750f / Screen.width), (_point.z - height), 0);
                 break;
             case Disstate.Down:
-                _button.GetComponent<RectTransform>().localPosition = new Vector3(-(_point.x - width), _point.z / 2 - typeX, 0);
+                _button.GetComponent<RectTransform>().localPosition = new Vector3(_point.x - width, _point.z / 2 - typeX, 0);
                 break;
             case Disstate.Up:
-                _button.GetComponent<RectTransform>().localPosition = new Vector3(_point.x - width, -_point.z / 2 + typeX, 0);
+                _button.GetComponent<RectTransform>().localPosition = new Vector3(-(_point.x - width), -_point.z / 2 + typeX, 0);
                 break;
             default:
                 break;

@@ -11,6 +11,10 @@ public class ScreenTests
         BaseGameCtrl game = Play.QuietMatch();
         AIRoleCtrl ai = game.aiCtrlList[0];
         PowerTextCtrl label = ai.powerTextCtrl;
+        // A knight that spawned off camera is pinned once it has been seen.
+        ai.transform.position = Vector3.zero;
+        Play.Frames(1);
+        ai.transform.position = new Vector3(7, 0, 0);
         Play.Frames(2);
 
         Assert.True(label.isOutOfCam);
@@ -22,6 +26,16 @@ public class ScreenTests
         Assert.False(label.isOutOfCam);
         Assert.True(label.nickTxt.gameObject.activeSelf);
         Assert.Equal((Vector2)OnScreen(ai.transform), (Vector2)label.powerGO.transform.position);
+
+        // Past the top edge to the right, then past the bottom edge to the left.
+        ai.transform.position = new Vector3(2, 0, 15);
+        Play.Frames(2);
+        Assert.Equal(Screen.height, label.powerGO.transform.position.y, 2);
+        Assert.True(label.powerGO.transform.position.x > Screen.width / 2);
+        ai.transform.position = new Vector3(-2, 0, -15);
+        Play.Frames(2);
+        Assert.Equal(0, label.powerGO.transform.position.y, 2);
+        Assert.True(label.powerGO.transform.position.x < Screen.width / 2);
     }
 
     [Fact]
@@ -66,5 +80,11 @@ public class ScreenTests
         tips.transform.position = Vector3.zero;
         Play.Frames(1);
         Assert.False(tips.iconTips.activeSelf);
+
+        // Past the top edge, to the right.
+        tips.transform.position = new Vector3(2, 0, 15);
+        Play.Frames(1);
+        Assert.Equal(Screen.height, tips.iconTips.transform.position.y, 2);
+        Assert.True(tips.iconTips.transform.position.x > Screen.width / 2);
     }
 }
