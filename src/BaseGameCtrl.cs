@@ -168,6 +168,10 @@ public class BaseGameCtrl : MonoBehaviour
         playerCtrl.powerTextCtrl.SetNick(DataManager.GetInstance().user.nickName);
         // The player keeps colorIndex 0. The AIs use indices 1 to 9.
         mainChars.Add(playerCtrl);
+        // InitScene must run after the player exists, because the camera follows playerCtrl, and
+        // before the spawns, which read the zone's range. It also clears isGameEnd, which starts
+        // the end check.
+        InitScene();
         List<string> nicks = JsonManager.GetInstance().GetRandNicks();
         /* 创建9个AI*/
         for (int i = 0; i < 9; i++)
@@ -192,9 +196,6 @@ public class BaseGameCtrl : MonoBehaviour
         poisonTimer = TimerManager.GetInstance().CreateTimer(30, ScalePoison, true);
         poisonTimer.StartTimer();
         CreatLock();
-        // InitScene must run after the player exists, because the camera follows playerCtrl. It
-        // also clears isGameEnd, which starts the end check.
-        InitScene();
 
         BindEvent();
     }
@@ -408,7 +409,7 @@ public class BaseGameCtrl : MonoBehaviour
     /// </summary>
     public void CreatEff(string id, Vector3 pos, Quaternion rot,Transform parent = null)
     {
-        GameObject eff = Instantiate(ResouresManager.GetInstance().GetRes(id), pos, rot)as GameObject;
+        GameObject eff = Instantiate(ResouresManager.GetInstance().GetRes(id), pos, rot, parent)as GameObject;
         effects.Add(eff.GetComponent<EffectCtrl>());
     }
     public void RemoveEff(EffectCtrl effect)

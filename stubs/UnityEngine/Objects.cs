@@ -80,6 +80,13 @@ namespace UnityEngine
             return copy;
         }
 
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            GameObject copy = (GameObject)Instantiate(original, position, rotation);
+            copy.transform.SetParent(parent, true);
+            return copy;
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
