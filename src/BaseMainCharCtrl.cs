@@ -79,13 +79,13 @@ public class BaseMainCharCtrl : BaseCharCtrl
             // With no soldiers, the character itself becomes the target.
             return this;
         }
-        // Element 0 is taken without the null or death check that later elements get.
-        BaseCharCtrl soldierCtrl = teamGroup.soldiers[0];
-        for (int i = 1; i < teamGroup.soldiers.Count; i++)
+        // Dead or destroyed soldiers are skipped; with none alive, the character is the target.
+        BaseCharCtrl soldierCtrl = this;
+        for (int i = 0; i < teamGroup.soldiers.Count; i++)
         {
             if (teamGroup.soldiers[i] == null) continue;
             if (teamGroup.soldiers[i].isDie) continue;
-            if (Vector3.Distance(pot, teamGroup.soldiers[i].transform.position) < Vector3.Distance(pot, soldierCtrl.transform.position))
+            if (soldierCtrl == this || Vector3.Distance(pot, teamGroup.soldiers[i].transform.position) < Vector3.Distance(pot, soldierCtrl.transform.position))
             {
                 soldierCtrl = teamGroup.soldiers[i];
             }
