@@ -44,9 +44,10 @@ public class ResouresManager : MonoBehaviour
     {
         if (resAssetDic.ContainsKey(key))
         {
-            // Unloads the asset itself, so instances that use it may lose their content.
-            Resources.UnloadAsset(resAssetDic[key]);
+            // The cache holds prefabs, which UnloadAsset refuses: the cache lets go of the prefab,
+            // and the assets that nothing uses any more are freed.
             resAssetDic.Remove(key);
+            Resources.UnloadUnusedAssets();
         }
     }
 

@@ -30,7 +30,7 @@ namespace UnityEngine
         /// <summary>
         /// The registered assets are made in code and stay; there is nothing to unload.
         /// </summary>
-        public static void UnloadAsset(Object assetToUnload)
+        public static void UnloadUnusedAssets()
         {
         }
     }
