@@ -115,7 +115,7 @@ public class CSJCtrler : IADCtrler
     {
         Log("[Init]");
         // If this throws, _ajc may stay null. The later calls then fail inside their own try
-        // blocks and only log the error.
+        // blocks and log the error; a video's handler gets a failed result.
         try
         {
             _ajc = new AndroidJavaObject(PACKAGE_NAME);
@@ -190,6 +190,8 @@ public class CSJCtrler : IADCtrler
         {
             Log("[ShowRewardVideoAd][error]");
             Debug.LogError(ex);
+            // No answer will come from the SDK, so the handler gets the failure now.
+            OnVideoAdResult(new ADResult { isSuccess = false, failReason = ADFailReason.Error });
         }
     }
     /// <summary>
@@ -210,6 +212,8 @@ public class CSJCtrler : IADCtrler
         {
             Log("[ShowFullScrrenVideoAd][error]");
             Debug.LogError(ex);
+            // No answer will come from the SDK, so the handler gets the failure now.
+            OnVideoAdResult(new ADResult { isSuccess = false, failReason = ADFailReason.Error });
         }
     }
     /// <summary>
