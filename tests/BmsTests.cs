@@ -62,7 +62,8 @@ public class BmsTests
         Construct(Backend("2.0.0", 0));
         Assert.True(ProjectCfg.isShowFullScreen);
 
-        Construct(new TextHandler());
+        string log = Play.Log(() => Construct(new TextHandler()));
         Assert.True(ProjectCfg.isShowFullScreen);
+        Assert.Contains("[BMSCtrler][GetLaunchConfig][error]", log);
     }
 }
