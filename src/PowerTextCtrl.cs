@@ -67,7 +67,7 @@ public class PowerTextCtrl : MonoBehaviour
     {
         // Example: 2340x1080 gives 2.1667 / 1.7778, so scaleY is about 1.22. It is taken once at
         // init, so later resolution changes are not seen.
-        float screenRatio = (float)(1f * Screen.height / Screen.width);
+        float screenRatio = 1f * Screen.height / Screen.width;
         scaleY = screenRatio / originRatio;
  
     }
@@ -97,7 +97,7 @@ public class PowerTextCtrl : MonoBehaviour
         {
             // Uses MainCamera, while the off-camera path uses Camera.main; the two agree only when
             // no camera was assigned.
-            Vector2 pos = (Vector2)MainCamera.WorldToScreenPoint(gameObject.transform.position);
+            Vector2 pos = MainCamera.WorldToScreenPoint(gameObject.transform.position);
             recTransform.position = pos + new Vector2(xOff, yOff * scaleY);
         }
     }
@@ -152,7 +152,7 @@ public class PowerTextCtrl : MonoBehaviour
             return;
         }
         Debug.Log("摄像机视野外");
-        Vector2 pos = (Vector2)(Camera.main.WorldToScreenPoint(transform.position));
+        Vector2 pos = Camera.main.WorldToScreenPoint(transform.position);
         Point(pos);
         // Both results are discarded here; the pinned position is first set by DoDetection on the
         // next Update.
@@ -162,7 +162,7 @@ public class PowerTextCtrl : MonoBehaviour
 
     private void DoDetection()
     {
-        Vector2 pos = (Vector2)(Camera.main.WorldToScreenPoint(transform.position));
+        Vector2 pos = Camera.main.WorldToScreenPoint(transform.position);
         Vector3 tempV3 = Point(pos);
         Vector3 targetV3 = CalUVByMatrix(MakeMatrix(transform.position, MainCamera.transform.forward, MainCamera.transform.up, MainCamera.transform.right), MainCamera.transform.position);
         InterativeButtonCue(targetV3, tempV3);
@@ -172,7 +172,7 @@ public class PowerTextCtrl : MonoBehaviour
     private IEnumerator Detection()
     {
         yield return new WaitForSeconds(0.5f);
-        Vector2 pos = (Vector2)(Camera.main.WorldToScreenPoint(this.transform.position));
+        Vector2 pos = Camera.main.WorldToScreenPoint(this.transform.position);
         Vector3 tempV3 = Point(pos);
         Vector3 targetV3 = CalUVByMatrix(MakeMatrix(this.transform.position, MainCamera.transform.forward, MainCamera.transform.up, MainCamera.transform.right), MainCamera.transform.position);
         InterativeButtonCue(targetV3, tempV3);
@@ -205,7 +205,7 @@ public class PowerTextCtrl : MonoBehaviour
     {
         Vector4 vector4Target = new Vector4(target.x, target.y, target.z, 1f);
         matrix = matrix.inverse;
-        return (Vector3)(matrix * vector4Target);
+        return matrix * vector4Target;
     }
 
     /// <summary>

@@ -50,7 +50,7 @@ public class SmoothHPController : MonoBehaviour
     private void ResetSize()
     {
         // Example: 1920x1080 gives 0.5625 / 1.7778, so scaleY is about 0.32.
-        float screenRatio = (float)(1f * Screen.height / Screen.width);
+        float screenRatio = 1f * Screen.height / Screen.width;
         scaleY = screenRatio / originRatio;
     }
 
@@ -74,7 +74,7 @@ public class SmoothHPController : MonoBehaviour
     {
         if (hpGO != null)
         {
-            Vector2 pos = (Vector2)MainCamera.WorldToScreenPoint(gameObject.transform.position);
+            Vector2 pos = MainCamera.WorldToScreenPoint(gameObject.transform.position);
             recTransform.position = pos + new Vector2(xOff, yOff * scaleY);
         }
 

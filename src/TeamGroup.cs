@@ -75,7 +75,7 @@ public class TeamGroup : MonoBehaviour
             //0-1 0-1 1-2 1-2 2-3 2-3 顺序排位
             int z = Mathf.CeilToInt(i / soldierLineSize) + 1;
             //0+off 1 0+off 1 0 1!!! 1排向左靠2排向右
-            float x = Mathf.CeilToInt((float)((i % soldierLineSize + 1) / 2)) * rate + offGroup;
+            float x = Mathf.CeilToInt((i % soldierLineSize + 1) / 2) * rate + offGroup;
             // Slots lie behind the leader, at z rows back and x columns sideways, each multiplied
             // by lineSpace.
             Vector3 targetPos = gameObject.transform.position - lineSpace * (gameObject.transform.forward * z + gameObject.transform.right * x);
@@ -100,7 +100,7 @@ public class TeamGroup : MonoBehaviour
             //0-1 0-1 1-2 1-2 2-3 2-3 顺序排位
             int z = Mathf.CeilToInt(i / soldierLineSize) + 1;
             //0+off 1 0+off 1 0 1!!! 1排向左靠2排向右
-            float x = Mathf.CeilToInt((float)((i % soldierLineSize + 1) / 2)) * rate + offGroup;
+            float x = Mathf.CeilToInt((i % soldierLineSize + 1) / 2) * rate + offGroup;
             Vector3 targetPos = gameObject.transform.position - lineSpace * (gameObject.transform.forward * z + gameObject.transform.right * x);
             soldiers[i].SetGroupMove(targetPos);
             //攻击偏移距离
