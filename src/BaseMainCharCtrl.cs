@@ -72,7 +72,7 @@ public class BaseMainCharCtrl : BaseCharCtrl
     /// <summary>
     /// 找到附近的兵
     /// </summary>
-    public BaseCharCtrl GetNearSoldier(Vector3 pot)
+    public BaseCharCtrl GetNearSoldier(Vector3 pos)
     {
         if (teamGroup.soldiers.Count == 0)
         {
@@ -85,7 +85,7 @@ public class BaseMainCharCtrl : BaseCharCtrl
         {
             if (teamGroup.soldiers[i] == null) continue;
             if (teamGroup.soldiers[i].isDie) continue;
-            if (soldierCtrl == this || Vector3.Distance(pot, teamGroup.soldiers[i].transform.position) < Vector3.Distance(pot, soldierCtrl.transform.position))
+            if (soldierCtrl == this || Vector3.Distance(pos, teamGroup.soldiers[i].transform.position) < Vector3.Distance(pos, soldierCtrl.transform.position))
             {
                 soldierCtrl = teamGroup.soldiers[i];
             }

@@ -348,22 +348,22 @@ public class PowerTextCtrl : MonoBehaviour
         // These are integer halves, so odd sizes round down.
         int height = Screen.height / 2;
         int width = Screen.width / 2;
-        int typeX = (int)_button.GetComponent<RectTransform>().rect.width / 2;
+        int rectWidth = (int)_button.GetComponent<RectTransform>().rect.width / 2;
         switch (m_dis)
         {
             case Disstate.Left:
                 // 750 / Screen.width rescales pixels to a 750-wide reference. Example: for
                 // Screen.width 1500, a halved x is multiplied by 0.5.
-                _button.GetComponent<RectTransform>().localPosition = new Vector3((-_point.x / 2 + typeX) * (750f / Screen.width), -(_point.z - height), 0);
+                _button.GetComponent<RectTransform>().localPosition = new Vector3((-_point.x / 2 + rectWidth) * (750f / Screen.width), -(_point.z - height), 0);
                 break;
             case Disstate.Right:
-                _button.GetComponent<RectTransform>().localPosition = new Vector3((_point.x / 2 - typeX) * (750f / Screen.width), (_point.z - height), 0);
+                _button.GetComponent<RectTransform>().localPosition = new Vector3((_point.x / 2 - rectWidth) * (750f / Screen.width), (_point.z - height), 0);
                 break;
             case Disstate.Down:
-                _button.GetComponent<RectTransform>().localPosition = new Vector3(_point.x - width, _point.z / 2 - typeX, 0);
+                _button.GetComponent<RectTransform>().localPosition = new Vector3(_point.x - width, _point.z / 2 - rectWidth, 0);
                 break;
             case Disstate.Up:
-                _button.GetComponent<RectTransform>().localPosition = new Vector3(-(_point.x - width), -_point.z / 2 + typeX, 0);
+                _button.GetComponent<RectTransform>().localPosition = new Vector3(-(_point.x - width), -_point.z / 2 + rectWidth, 0);
                 break;
             default:
                 break;
