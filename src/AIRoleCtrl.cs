@@ -221,7 +221,7 @@ public class AIRoleCtrl : BaseMainCharCtrl
     }
     public void Wander()
     {
-        float posZone = GameManager.GetInstance().GetCurGameCtrl().GetPoisonRange();;
+        float posZone = GameManager.GetInstance().GetCurGameCtrl().GetPoisonRange();
         // The wander point is drawn from the square safe zone [-range, range] on both axes.
         float centerPosX = Random.Range(-posZone, posZone);
         float centerPosZ = Random.Range(-posZone, posZone);

@@ -53,10 +53,9 @@ public class ResouresManager : MonoBehaviour
 
     public UnityEngine.Object GetRes(string key)
     {
-        UnityEngine.Object res = new UnityEngine.Object();
+        UnityEngine.Object res;
         // Returns null for keys not loaded yet. Callers must load first through LoadResAsync.
-        bool ret = resAssetDic.TryGetValue(key,out res);
-        if (!ret)
+        if (!resAssetDic.TryGetValue(key, out res))
         {
             return null;
         }
