@@ -17,7 +17,7 @@ public class CSJAndroidAdCallBackListener : CallBackListenerBase<CSJAndroidAdCal
     /// <summary>
     /// Must match the name CSJCtrler passes to Java.
     /// </summary>
-    public override string GAME_OBJECT_NAME => "GameEntry";
+    public override string GAME_OBJECT_NAME => CSJCtrler.NAME_OF_GO_WITH_ANDRIOD_CB;
 
     #region core 
 
